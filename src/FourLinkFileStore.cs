@@ -84,11 +84,11 @@ namespace FourBarWPFFront
 
         public void SaveFile(string path)
         {
-            // Dirty is cleared before the path changes, so the single title refresh in
-            // SetActivePath shows the new name without the asterisk.
-            this.Dirty = false;
+            // Dirty is cleared only once the record is written, so a failed save keeps the
+            // asterisk and the prompts keep warning.
             SetActivePath(path);
             SaveRecord();
+            this.Dirty = false;
         }
 
         public void LoadFile(string path)

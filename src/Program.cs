@@ -37,6 +37,9 @@ namespace FourBarWPFFront
             if (args.Length > 1)
             {
                 this.LoadActiveRecord(args[1]);
+                // Loading raises the calculation's PropertyChanged, which sets Dirty; as after
+                // Open, it is cleared afterwards.
+                this.lastInput.Dirty = false;
             }
             else
             {
