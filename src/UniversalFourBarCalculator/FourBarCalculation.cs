@@ -176,9 +176,10 @@ namespace UniversalFourBarCalculator
             double[] lengths = { _groundLength, _inputLength, _couplerLength, _outputLength };
             double shortest = lengths.Min();
             double longest = lengths.Max();
-            double others = lengths.Sum() - shortest - longest;
+            double sum = lengths.Sum();
+            double others = sum - shortest - longest;
 
-            if (Math.Abs(shortest + longest - others) <= 1e-9 * lengths.Sum())
+            if (Math.Abs(shortest + longest - others) <= 1e-9 * sum)
             {
                 return "Change point";
             }
