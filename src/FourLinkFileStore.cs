@@ -93,9 +93,20 @@ namespace FourBarWPFFront
 
         public void LoadFile(string path)
         {
-            this.Dirty = false;
+            // A file that cannot be read leaves the previous path, record and Dirty in place, so
+            // a later save still goes to the file that holds the record.
+            string previousPath = _activeRecordFullPath ?? string.Empty;
             SetActivePath(path);
-            LoadRecord();
+            try
+            {
+                LoadRecord();
+            }
+            catch
+            {
+                SetActivePath(previousPath);
+                throw;
+            }
+            this.Dirty = false;
         }
 
         public void CloseFile()
@@ -107,8 +118,8 @@ namespace FourBarWPFFront
 
         private void SetActivePath(string path)
         {
-            // Only string.Empty clears the path. Any other path must contain a backslash, or
-            // Remove(-1) throws; null throws too.
+            // Only string.Empty clears the path; null throws. Any other path is made full first,
+            // so a bare file name is taken from the current folder.
             if (path == string.Empty)
             {
                 _activeRecordFullPath = string.Empty;
@@ -117,6 +128,7 @@ namespace FourBarWPFFront
             }
             else
             {
+                path = Path.GetFullPath(path);
                 _activeRecordFullPath = path;
                 // Example: "C:\work\a.xml" gives folder "C:\work" and name "a.xml".
                 _activeRecordPath = path.Remove(path.LastIndexOf('\\'));
@@ -147,7 +159,7 @@ namespace FourBarWPFFront
 
             writer.Position = 0;
             // FileMode.Create overwrites an existing file.
-            FileStream destination = new FileStream(ActiveRecordFullPath, FileMode.Create, FileAccess.Write);
+            using FileStream destination = new FileStream(ActiveRecordFullPath, FileMode.Create, FileAccess.Write);
             // GetBuffer can be longer than the data, so write only Length bytes.
             destination.Write(writer.GetBuffer(), 0, (int)writer.Length);
             destination.Close();
@@ -159,7 +171,7 @@ namespace FourBarWPFFront
         /// </summary>
         private void LoadRecord()
         {
-            FileStream source = new FileStream(ActiveRecordFullPath, FileMode.Open, FileAccess.Read);
+            using FileStream source = new FileStream(ActiveRecordFullPath, FileMode.Open, FileAccess.Read);
 
             DataContractSerializer serializer = new DataContractSerializer(typeof(FourLinkInput));
 

@@ -37,9 +37,6 @@ namespace FourBarWPFFront
             if (args.Length > 1)
             {
                 this.LoadActiveRecord(args[1]);
-                // Loading raises the calculation's PropertyChanged, which sets Dirty; as after
-                // Open, it is cleared afterwards.
-                this.lastInput.Dirty = false;
             }
             else
             {
@@ -99,7 +96,8 @@ namespace FourBarWPFFront
         }
 
         /// <summary>
-        /// e.Cancel is never set, so the window always closes. The user is offered only Yes or No.
+        /// The user is offered only Yes or No. The window stays open only when the offered save
+        /// failed or was cancelled, so the unsaved data is not lost.
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
         {
@@ -112,6 +110,7 @@ namespace FourBarWPFFront
                 {
                     //they chose to save first
                     this.saveFileMenu_Click(null, null);
+                    e.Cancel = this.lastInput.Dirty;
                 }
             }
         }
@@ -126,12 +125,16 @@ namespace FourBarWPFFront
                     this.lastInput.LoadFile(path);
                     //hook it up
                     ((FourBarCalculation)this.FourBarGrid.DataContext).SetInputFromDataContract(this.lastInput.ActiveRecord);
+                    // Pushing the values raises the calculation's PropertyChanged, which sets
+                    // Dirty, so it is cleared afterwards, and only when the load succeeded.
+                    this.lastInput.Dirty = false;
                 }
             }
             catch (Exception ex)
             {
-                // Load errors are only traced, and the calculation keeps its previous input.
+                // The user is told, and the calculation keeps its previous input and Dirty.
                 Trace.TraceError(ex.Message);
+                MessageBox.Show(this, ex.Message, "Open failed", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -158,6 +161,7 @@ namespace FourBarWPFFront
             catch (Exception ex)
             {
                 Trace.TraceError(ex.Message);
+                MessageBox.Show(this, ex.Message, "Save failed", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -188,6 +192,8 @@ namespace FourBarWPFFront
                 {
                     //they chose to save first
                     this.saveFileMenu_Click(null, null);
+                    // A failed or cancelled save abandons the close, so the unsaved data stays.
+                    abandonClose = this.lastInput.Dirty;
                 }
                 else if (result == MessageBoxResult.Cancel)
                 {
@@ -224,6 +230,7 @@ namespace FourBarWPFFront
                 {
                     //they chose to save first
                     this.saveFileMenu_Click(null, null);
+                    abandonNew = this.lastInput.Dirty;
                 }
                 else if (result == MessageBoxResult.Cancel)
                 {
@@ -254,6 +261,7 @@ namespace FourBarWPFFront
                 {
                     //they chose to save first
                     this.saveFileMenu_Click(null, null);
+                    abandonOpen = this.lastInput.Dirty;
                 }
                 else if (result == MessageBoxResult.Cancel)
                 {
@@ -276,10 +284,6 @@ namespace FourBarWPFFront
                 if (openResult ?? true)
                 {
                     this.LoadActiveRecord(mgd.FileName);
-                    // Loading pushes values into the calculation, whose PropertyChanged events set
-                    // Dirty, so it is cleared only afterwards. It is also cleared when the load
-                    // failed and was only traced.
-                    this.lastInput.Dirty = false;
                 }
             }
         }

@@ -60,5 +60,23 @@ namespace FourBarWPFFront.Tests
             Assert.True(store.Dirty);
             Assert.EndsWith("*", store.FourLinkTitle);
         }
+
+        [Fact]
+        public void FailedLoadKeepsOpenFileRecordAndUnsavedMark()
+        {
+            string path = folder + "\\linkage.4lk";
+            var store = new FourLinkFileStore();
+            store.ActiveRecord = new FourLinkInput { GroundLength = 100 };
+            store.SaveFile(path);
+            string broken = folder + "\\broken.4lk";
+            File.WriteAllText(broken, "not a linkage");
+            store.Dirty = true;
+
+            Assert.ThrowsAny<Exception>(() => store.LoadFile(broken));
+            // A later save must still go to the file that holds this record.
+            Assert.Equal(path, store.ActiveRecordFullPath);
+            Assert.Equal(100, store.ActiveRecord.GroundLength);
+            Assert.True(store.Dirty);
+        }
     }
 }
