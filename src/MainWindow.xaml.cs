@@ -323,7 +323,7 @@ namespace FourBarWPFFront
         /// amount. MaxHeight and MaxWidth are raised before Height and Width so the larger size is
         /// not clamped.
         /// </summary>
-        void Format1()
+        void AddPrintMargin()
         {
             printhelper.Margin = new Thickness(50, 50, 0, 0);
             MaxHeight = MaxHeight + 50;
@@ -332,10 +332,10 @@ namespace FourBarWPFFront
             Width += 50;
         }
 
-        void Format2()
+        void RemovePrintMargin()
         {
-            // Height and Width shrink before the maximums are lowered, reversing Format1, so the
-            // window never sits above its maximum.
+            // Height and Width shrink before the maximums are lowered, reversing AddPrintMargin, so
+            // the window never sits above its maximum.
             Height -= 50;
             Width -= 50;
             MaxHeight = MaxHeight - 50;
@@ -346,9 +346,9 @@ namespace FourBarWPFFront
         private void printFileMenu_Click(object sender, RoutedEventArgs e)
         {
             PrintDialog pd = new PrintDialog();
-            // Format1 and Format2 must stay paired: every size and margin change made before
-            // printing is undone afterwards, even when the print dialog is cancelled.
-            this.Dispatcher.Invoke(new Action(Format1));
+            // AddPrintMargin and RemovePrintMargin must stay paired: every size and margin change
+            // made before printing is undone afterwards, even when the print dialog is cancelled.
+            this.Dispatcher.Invoke(new Action(AddPrintMargin));
             if (pd.ShowDialog() == true)
             {
                 // The orientation is set after the dialog closes, so landscape replaces whatever
@@ -363,7 +363,7 @@ namespace FourBarWPFFront
                 
                 
             }
-            this.Dispatcher.Invoke(new Action(Format2));
+            this.Dispatcher.Invoke(new Action(RemovePrintMargin));
             
             
         }
