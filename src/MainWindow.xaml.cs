@@ -273,17 +273,17 @@ namespace FourBarWPFFront
             //load the file
             if (!abandonOpen)
             {
-                var mgd = new Microsoft.Win32.OpenFileDialog();
-                mgd.Filter = "4 Link files (*.4lk)|*.4lk";
+                var openDialog = new Microsoft.Win32.OpenFileDialog();
+                openDialog.Filter = "4 Link files (*.4lk)|*.4lk";
 
                 //a bool with a question mark after it means the bool might be true, false, or null
-                bool? openResult = mgd.ShowDialog();
+                bool? openResult = openDialog.ShowDialog();
 
                 // ShowDialog returns a nullable bool, and a null result counts as acceptance here,
                 // so only an explicit false (the user cancelled) skips loading.
                 if (openResult ?? true)
                 {
-                    this.LoadActiveRecord(mgd.FileName);
+                    this.LoadActiveRecord(openDialog.FileName);
                 }
             }
         }
@@ -306,15 +306,15 @@ namespace FourBarWPFFront
 
         private void saveAsFileMenu_Click(object sender, RoutedEventArgs e)
         {
-            var sgd = new Microsoft.Win32.SaveFileDialog();
-            sgd.Filter = "4 Link files (*.4lk)|*.4lk";
+            var saveDialog = new Microsoft.Win32.SaveFileDialog();
+            saveDialog.Filter = "4 Link files (*.4lk)|*.4lk";
 
-            bool? saveResult = sgd.ShowDialog();
+            bool? saveResult = saveDialog.ShowDialog();
 
             // As with opening, a null dialog result is treated as acceptance.
             if (saveResult ?? true)
             {
-                this.SaveActiveRecord(sgd.FileName);
+                this.SaveActiveRecord(saveDialog.FileName);
             }
         }
 
@@ -345,19 +345,19 @@ namespace FourBarWPFFront
 
         private void printFileMenu_Click(object sender, RoutedEventArgs e)
         {
-            PrintDialog pd = new PrintDialog();
+            PrintDialog printDialog = new PrintDialog();
             // AddPrintMargin and RemovePrintMargin must stay paired: every size and margin change
             // made before printing is undone afterwards, even when the print dialog is cancelled.
             this.Dispatcher.Invoke(new Action(AddPrintMargin));
-            if (pd.ShowDialog() == true)
+            if (printDialog.ShowDialog() == true)
             {
                 // The orientation is set after the dialog closes, so landscape replaces whatever
                 // the user picked.
-                pd.PrintTicket.PageOrientation = System.Printing.PageOrientation.Landscape;
+                printDialog.PrintTicket.PageOrientation = System.Printing.PageOrientation.Landscape;
                 // The menu is hidden only while the window itself is printed, so it does not
                 // appear on the page.
                 MenuPanel.Visibility = System.Windows.Visibility.Hidden;
-                pd.PrintVisual(this, this.Title);
+                printDialog.PrintVisual(this, this.Title);
                 MenuPanel.Visibility = System.Windows.Visibility.Visible;
         
                 
