@@ -69,13 +69,11 @@ namespace FourBarWPFFront
                 // first focused TextBox to the next control.
                 foreach (var item in this.FourBarGrid.Children)
                 {
-                    if (item is TextBox)
+                    if (item is TextBox textBox)
                     {
-                        TextBox obj = item as TextBox;
-                        if (obj.IsFocused)
+                        if (textBox.IsFocused)
                         {
-                            var x = new TraversalRequest(FocusNavigationDirection.Next);
-                            obj.MoveFocus(x);
+                            textBox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
                             break;
                         }
                     }
