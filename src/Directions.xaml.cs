@@ -1,10 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.CodeDom.Compiler;
-using System.Windows.Markup;
-using System.Windows.Media.Animation;
-using System.Windows.Media.TextFormatting;
-using System.Windows.Input.StylusPlugIns;
 
 namespace FourBarWPFFront
 {

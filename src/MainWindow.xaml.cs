@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime;
 using System.Diagnostics;
 
 using System.Windows;
